@@ -49,6 +49,7 @@ public class AdsMobMangr : MonoBehaviour
 
         DontDestroyOnLoad(gameObject);
         Instance = this;
+        PlayerPrefs.SetInt("sessionNo", PlayerPrefs.HasKey("sessionNo") ? PlayerPrefs.GetInt("sessionNo") + 1 : 0);
 
         RequestInterstitial();
         RequestBanner();

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Counts the shots the player fires.
+/// </summary>
+public class Reward : MonoBehaviour
+{
+    public static int bulletFired;
+}
