@@ -66,6 +66,9 @@ namespace UnityEngine
                 Load(scene);
             }
             Time.unscaledDelta = deltaTime;
+            // Coroutines and timers started during this frame wait for the next one.
+            var running = coroutines.ToArray();
+            var timers = invokes.ToArray();
             Input.touches = nextTouches.ToArray();
             nextTouches.Clear();
             if (Input.touches.Length > 0)
@@ -80,10 +83,10 @@ namespace UnityEngine
             foreach (var b in Live())
                 if (b.started)
                     Call(b, "Update", null);
-            foreach (var c in coroutines.ToArray())
+            foreach (var c in running)
                 if (!c.owner || !c.owner.gameObject.activeInHierarchy || !Step(c))
                     coroutines.Remove(c);
-            foreach (var i in invokes.ToArray())
+            foreach (var i in timers)
             {
                 i.time -= Time.deltaTime;
                 if (i.time > 0)
