@@ -223,7 +223,6 @@ namespace UnityEngine
         }
 
         public Transform root { get { return _parent == null ? this : _parent.root; } }
-        public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
