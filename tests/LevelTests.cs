@@ -149,7 +149,7 @@ public class LevelTests : GameTest
         var second = Object.Instantiate(Enemy, new Vector3(3, 1, 20), Quaternion.identity);
         Run("hit Enemy 50", "frames 1");
         Assert.False(LevelCompletion.isLevelCompleted);
-        second.SendMessage("OnHit", new Hit(Vector3.zero, Vector3.up, 50, null));
+        second.SendMessage("OnHit", new Hit(Vector3.zero, Vector3.up, 50, null), SendMessageOptions.DontRequireReceiver);
         Assert.True(LevelCompletion.isLevelCompleted);
     }
 
