@@ -153,6 +153,8 @@ public static class Scenes
         gunObject.transform.localPosition = new Vector3(0.3f, 1.4f, 0.5f);
         motor.Gun = gunObject.AddComponent<Gun>();
         motor.Gun.Name = "Rifle";
+        motor.Gun.fireRateUpgrade = new[] { 1, 2, 3 };
+        motor.Gun.damageUpgrade = new[] { 5, 10, 20 };
         gunObject.AddComponent<LineRenderer>().material = new Material { name = "Laser" };
         motor.Gun.Bullet = Make("Bullet", null, false);
         motor.Gun.Bullet.AddComponent<Projectile>();

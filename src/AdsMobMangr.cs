@@ -59,6 +59,7 @@ public class AdsMobMangr : MonoBehaviour
         // GetInt returns 0 when the key is missing, so a fresh install starts with the second key.
         if (PlayerPrefs.GetInt("ApplovinID") == 1)
         {
+            triggerApplovin = true;
             initilizeapplovin(true);
         }
         else  if (PlayerPrefs.GetInt("ApplovinID") != 1)

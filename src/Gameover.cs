@@ -142,9 +142,8 @@ public class Gameover : MonoBehaviour {
             Time.timeScale = 1;
             ControlCanvas.SetActive(true);
             gameoverPanel.SetActive(false);
-            // IsDead is set together with Run and the cover flag cleared. This is the animator
-            // state the respawn expects the player to leave from.
-            playerAnimator.SetBool("IsDead", true);
+            // The respawned player leaves the dead state, running and out of cover.
+            playerAnimator.SetBool("IsDead", false);
             playerAnimator.SetBool("IsInCover", false);
             playerAnimator.SetBool("Run", true);
             movementList.resetVariables();

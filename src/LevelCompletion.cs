@@ -349,24 +349,24 @@ public class LevelCompletion : MonoBehaviour {
         // sceneCount − 2.
         if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex + 1 <= UnityEngine.SceneManagement.SceneManager.sceneCountInBuildSettings - 2)
         {
-            if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex > 9)
+            if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex + 1 > 9)
             {
                 GoogleAnalyticsV4.instance.LogEvent("Mission Status " + (SceneManager.GetActiveScene().buildIndex + 1), "start", "status", 1);
 
 
                 UnityEngine.Analytics.Analytics.CustomEvent("Mission Status ", new Dictionary<string, object>()
                 {
-                    {"Start ", SceneManager.GetActiveScene().buildIndex }
+                    {"Start ", SceneManager.GetActiveScene().buildIndex + 1 }
                 });
 
             }
-            else if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex <= 9)
+            else if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex + 1 <= 9)
             {
                 GoogleAnalyticsV4.instance.LogEvent("Mission Status 0" + (SceneManager.GetActiveScene().buildIndex + 1), "start", "status", 1);
 
                 UnityEngine.Analytics.Analytics.CustomEvent("Mission Status 0", new Dictionary<string, object>()
                 {
-                    {"Start ", SceneManager.GetActiveScene().buildIndex }
+                    {"Start ", SceneManager.GetActiveScene().buildIndex + 1 }
                 });
 
             }

@@ -36,6 +36,24 @@ public class LevelTests : GameTest
     }
 
     [Fact]
+    public void EachTouchIsJudgedAtItsOwnPositionAndAnAimFingerLiftedAnywhereIsReleased()
+    {
+        Play(2, "call ControllsHandler Aim_PressedDown", "touch 0 Began 1000 600", "frames 1", "touch 1 Began 1700 200", "frames 1", "touch 0 Moved 1100 600", "frames 1");
+        Assert.Equal(10, View.Horizontal, 3);
+        Run("touch 0 Moved 1200 600", "touch 1 Ended 1700 200", "frames 1");
+        Assert.Equal(20, View.Horizontal, 3);
+
+        Run("touch 0 Moved 100 100", "frames 1", "touch 0 Ended 100 100", "frames 1");
+        Assert.False(ThirdPersonCamera.isAimMoving);
+        Run("touch 0 Began 100 100", "frames 1", "touch 0 Moved 1000 600", "frames 1");
+        Assert.Equal(20, View.Horizontal, 3);
+
+        Run("touch 0 Began 1000 600", "frames 1", "touch 0 Moved 1700 200", "frames 1", "touch 0 Ended 1700 200", "frames 1");
+        Run("touch 0 Began 100 100", "frames 1", "touch 0 Moved 1000 600", "frames 1");
+        Assert.Equal(20, View.Horizontal, 3);
+    }
+
+    [Fact]
     public void CameraFollowsThePlayerOnlyWhileAimingAndTheStatePicksTheFieldOfView()
     {
         Play(2, "frames 10");
@@ -86,6 +104,24 @@ public class LevelTests : GameTest
         Assert.Equal(900, Enemy.GetComponent<CharacterHealth>().Health);
         Run("call Gun Reload");
         Assert.Equal(10, Gun.Clip);
+    }
+
+    [Fact]
+    public void SavedUpgradeLevelsRaiseTheRiflesAndThePistolsRateAndDamage()
+    {
+        Pref("rifleFireRateStatus", 2);
+        Pref("rifleDamageStatus", 1);
+        Pref("pistolFireRateStatus", 3);
+        Pref("pistolDamageStatus", 2);
+        Play(1);
+        var rifle = Gun;
+        Assert.Equal((11f, 16f), (rifle.Rate, rifle.Damage));
+        var pistol = new GameObject("Pistol").AddComponent<Gun>();
+        pistol.Name = "Pistol";
+        pistol.fireRateUpgrade = rifle.fireRateUpgrade;
+        pistol.damageUpgrade = rifle.damageUpgrade;
+        Run("frames 1");
+        Assert.Equal((13f, 22f), (pistol.Rate, pistol.Damage));
     }
 
     [Fact]
@@ -233,7 +269,7 @@ public class LevelTests : GameTest
         Assert.True(Active("GameoverPanel"));
         Assert.False(Find<CharacterMotor>().IsAlive);
 
-        Run("call Gameover ShowRewardAd", "frames 1");
+        Assert.Contains("animator Player IsDead False", Run("call Gameover ShowRewardAd", "frames 1"));
         var health = GameObject.Find("Player").GetComponent<CharacterHealth>();
         Assert.True(Find<CharacterMotor>().IsAlive && !Gameover.isGameover);
         Assert.Equal((50, 50), (health.Health, health.MaxHealth));

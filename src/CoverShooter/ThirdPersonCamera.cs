@@ -233,14 +233,15 @@ namespace CoverShooter
 				// frame is used.
 				foreach (Touch fingerOne in Input.touches)
 				{
-					if (!IsPointerOverUIObject())
+					if (!IsPointerOverUIObject(fingerOne.position))
 					{
 						if (Mainmenu.gameplayButtonType == -1 || SceneManager.GetActiveScene().buildIndex == SceneManager.sceneCountInBuildSettings-1)
 						{
 							// && binds tighter than ||, so this is (x > W/x1 and y > H/y1) or x >
 							// W/x2. With the defaults on a 1920x1080 screen: right of 128 px and
-							// above 360 px, or right of 480 px.
-							if (fingerOne.position.x > Screen.width / x1 && fingerOne.position.y > Screen.height / y1 || fingerOne.position.x > Screen.width / x2)
+							// above 360 px, or right of 480 px. A lift counts anywhere, so the
+							// tracked finger is always released.
+							if (fingerOne.position.x > Screen.width / x1 && fingerOne.position.y > Screen.height / y1 || fingerOne.position.x > Screen.width / x2 || fingerOne.phase == TouchPhase.Canceled || fingerOne.phase == TouchPhase.Ended)
 							{
 								if (fingerOne.phase == TouchPhase.Began)
 								{
@@ -273,8 +274,8 @@ namespace CoverShooter
 						if (Mainmenu.gameplayButtonType == 1)
 						{
 							// Both sides test x < W/1.48, so only the left side of the screen
-							// counts, about 1297 px of 1920.
-							if (fingerOne.position.x < Screen.width / 1.48f && fingerOne.position.y > Screen.height / y1 || fingerOne.position.x < Screen.width / 1.48f)
+							// counts, about 1297 px of 1920, and a lift anywhere.
+							if (fingerOne.position.x < Screen.width / 1.48f && fingerOne.position.y > Screen.height / y1 || fingerOne.position.x < Screen.width / 1.48f || fingerOne.phase == TouchPhase.Canceled || fingerOne.phase == TouchPhase.Ended)
 							{
 								if (fingerOne.phase == TouchPhase.Began)
 								{
@@ -303,13 +304,13 @@ namespace CoverShooter
 							}
 						}
 					}
-					else
+					else if (fingerId == -1 || fingerId == fingerOne.fingerId)
 					{
-						// A touch on a button moves the drag start to that touch and stops aiming,
-						// so the next Moved delta starts from here rather than from an old
-						// position.
+						// A touch on a button, unless another finger is tracked, moves the drag
+						// start to that touch and stops aiming, so the next Moved delta starts
+						// from here rather than from an old position. Lifted there, it is released.
 						touch = fingerOne.position;
-						fingerId = 0;
+						fingerId = fingerOne.phase == TouchPhase.Canceled || fingerOne.phase == TouchPhase.Ended ? -1 : fingerOne.fingerId;
 						isAimMoving = false;
 					}
 				}
@@ -524,13 +525,13 @@ namespace CoverShooter
 		#endregion
 
 		/// <summary>
-		/// Returns true only when a UI hit under the pointer position carries a Button; other UI
+		/// Returns true only when a UI hit under the given position carries a Button; other UI
 		/// elements do not block camera drags.
 		/// </summary>
-		private bool IsPointerOverUIObject()
+		private bool IsPointerOverUIObject(Vector2 position)
         {
 			PointerEventData pointerEventData = new PointerEventData(EventSystem.current);
-			pointerEventData.position = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+			pointerEventData.position = position;
 			List<RaycastResult> raycastResults = new List<RaycastResult>();
 			EventSystem.current.RaycastAll(pointerEventData, raycastResults);
 

@@ -122,7 +122,7 @@ namespace CoverShooter
                  {
                      for (int i = 0; i < PlayerPrefs.GetInt("pistolFireRateStatus"); i++)
                      {
-                         if (PlayerPrefs.GetInt("pistolFireRateStatus") == i)
+                         if (PlayerPrefs.GetInt("pistolFireRateStatus") == i + 1)
                          {
                              Rate += PlayerPrefs.GetInt("pistolFireRateStatus") + fireRateUpgrade[i];
                          }
@@ -130,7 +130,7 @@ namespace CoverShooter
 
                      for (int i = 0; i < PlayerPrefs.GetInt("pistolDamageStatus"); i++)
                      {
-                         if (PlayerPrefs.GetInt("pistolDamageStatus") == i)
+                         if (PlayerPrefs.GetInt("pistolDamageStatus") == i + 1)
                          {
                              Damage += PlayerPrefs.GetInt("pistolDamageStatus") + damageUpgrade[i];
                          }
@@ -140,7 +140,7 @@ namespace CoverShooter
                  {
                      for (int i = 0; i < PlayerPrefs.GetInt("rifleFireRateStatus"); i++)
                      {
-                         if (PlayerPrefs.GetInt("rifleFireRateStatus") == i)
+                         if (PlayerPrefs.GetInt("rifleFireRateStatus") == i + 1)
                          {
                              Rate += PlayerPrefs.GetInt("rifleFireRateStatus") + fireRateUpgrade[i];
                          }
@@ -148,7 +148,7 @@ namespace CoverShooter
 
                      for (int i = 0; i < PlayerPrefs.GetInt("rifleDamageStatus"); i++)
                      {
-                         if (PlayerPrefs.GetInt("rifleDamageStatus") == i)
+                         if (PlayerPrefs.GetInt("rifleDamageStatus") == i + 1)
                          {
                              Damage += PlayerPrefs.GetInt("rifleDamageStatus") + damageUpgrade[i];
                          }
@@ -432,7 +432,7 @@ namespace CoverShooter
 
             if (Bullet != null )
             {
-                if (!PauseGame.isPause || !Gameover.isGameover || !LevelCompletion.isLevelCompleted)
+                if (!PauseGame.isPause && !Gameover.isGameover && !LevelCompletion.isLevelCompleted)
                 {
                     if (transform.root.tag.Equals("Player"))
                     {

@@ -107,7 +107,11 @@ namespace UnityEngine
     {
         internal readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
 
-        public void SetBool(string name, bool value) { bools[name] = value; }
+        public void SetBool(string name, bool value)
+        {
+            bools[name] = value;
+            Console.WriteLine("animator " + gameObject.name + " " + name + " " + value);
+        }
     }
 
     /// <summary>The Play Games service: keeps each achievement's progress and reports success.</summary>
