@@ -3,7 +3,6 @@ using CoverShooter;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using UnityEngine.Advertisements;
 /// <summary>
 /// Shows the game-over panel on death and brings the player back after a rewarded ad. isGameover is
 /// static, so it outlives the scene and is reset in Start and by the main menu.

@@ -1,11 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
-using CoverShooter;
 using UnityEngine.SceneManagement;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using UnityEngine.Serialization;
 
 
 /// <summary>

@@ -149,12 +149,6 @@ namespace UnityEngine
     public class RequireComponent : Attribute { public RequireComponent(Type requiredComponent) { } }
 }
 
-namespace UnityEngine.Serialization
-{
-    [AttributeUsage(AttributeTargets.Field)]
-    public class FormerlySerializedAsAttribute : Attribute { public FormerlySerializedAsAttribute(string oldName) { } }
-}
-
 namespace UnityEngine.Analytics
 {
     public static class Analytics
