@@ -93,7 +93,7 @@ public class Gameover : MonoBehaviour {
 
             // Build indexes 0-9 get a "0" prefix, so event names sort as two digits. For example,
             // index 7 gives "Mission Status 07" and index 12 gives "Mission Status 12".
-            if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex > 9)
+            if (SceneManager.GetActiveScene().buildIndex > 9)
             {
                 GoogleAnalyticsV4.instance.LogEvent("Mission Status " + SceneManager.GetActiveScene().buildIndex, "Fail - Dead", "status", 1);
 
@@ -102,7 +102,7 @@ public class Gameover : MonoBehaviour {
                     {"Fail - Dead ", SceneManager.GetActiveScene().buildIndex }
                 });
             }
-            else if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex <= 9)
+            else if (SceneManager.GetActiveScene().buildIndex <= 9)
             {
                 GoogleAnalyticsV4.instance.LogEvent("Mission Status 0" + SceneManager.GetActiveScene().buildIndex, "Fail - Dead", "status", 1);
 

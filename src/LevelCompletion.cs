@@ -52,7 +52,7 @@ public class LevelCompletion : MonoBehaviour {
         // RateItPanel, so Find would return null there.
         if (SceneManager.GetActiveScene().buildIndex != SceneManager.sceneCountInBuildSettings - 1)
         {
-            RateItPanel = GameObject.Find("RateItPanel").gameObject;
+            RateItPanel = GameObject.Find("RateItPanel");
             rateUsButton = GameObject.Find("RateUsButton").GetComponent<Button>();
             rateLaterButton = GameObject.Find("RateLaterButton").GetComponent<Button>();
             RateItPanel.SetActive(false);
@@ -157,23 +157,23 @@ public class LevelCompletion : MonoBehaviour {
 
         // Achievements are tied to build indexes 5, 10, 20 and 30, not to level numbers.
         // Reordering the scenes moves them.
-        if(UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == 5)
+        if(SceneManager.GetActiveScene().buildIndex == 5)
         {
             GooglePlayGameServiceScript.Instance.fifthUnlocked();
         }
 
 
-        if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == 10)
+        if (SceneManager.GetActiveScene().buildIndex == 10)
         {
             GooglePlayGameServiceScript.Instance.TenthUnlocked();
         }
 
-        if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == 20)
+        if (SceneManager.GetActiveScene().buildIndex == 20)
         {
             GooglePlayGameServiceScript.Instance.tweenthUnlocked();
         }
 
-        if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == 30)
+        if (SceneManager.GetActiveScene().buildIndex == 30)
         {
             GooglePlayGameServiceScript.Instance.thirthUnlocked();
         }
@@ -252,7 +252,7 @@ public class LevelCompletion : MonoBehaviour {
         }
 
 
-        if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex > 9)
+        if (SceneManager.GetActiveScene().buildIndex > 9)
         {
             GoogleAnalyticsV4.instance.LogEvent("Mission Status " + SceneManager.GetActiveScene().buildIndex, "Pass", "status", 1);
 
@@ -263,7 +263,7 @@ public class LevelCompletion : MonoBehaviour {
                 });
 
         }
-        else if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex <= 9)
+        else if (SceneManager.GetActiveScene().buildIndex <= 9)
         {
             GoogleAnalyticsV4.instance.LogEvent("Mission Status 0" + SceneManager.GetActiveScene().buildIndex, "Pass", "status", 1);
 
@@ -319,7 +319,7 @@ public class LevelCompletion : MonoBehaviour {
 
         // After LoadScene the active scene is still the old one until the next frame. So these
         // events report the level just finished.
-        if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex > 9)
+        if (SceneManager.GetActiveScene().buildIndex > 9)
         {
             GoogleAnalyticsV4.instance.LogEvent("Mission Status " + SceneManager.GetActiveScene().buildIndex, "next", "status", 1);
 
@@ -329,7 +329,7 @@ public class LevelCompletion : MonoBehaviour {
             });
 
         }
-        else if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex <= 9)
+        else if (SceneManager.GetActiveScene().buildIndex <= 9)
         {
             GoogleAnalyticsV4.instance.LogEvent("Mission Status 0" + SceneManager.GetActiveScene().buildIndex, "next", "status", 1);
 
@@ -345,9 +345,9 @@ public class LevelCompletion : MonoBehaviour {
 
         // A start event is sent only when the next index is a playable level, that is, at most
         // sceneCount − 2.
-        if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex + 1 <= UnityEngine.SceneManagement.SceneManager.sceneCountInBuildSettings - 2)
+        if (SceneManager.GetActiveScene().buildIndex + 1 <= SceneManager.sceneCountInBuildSettings - 2)
         {
-            if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex + 1 > 9)
+            if (SceneManager.GetActiveScene().buildIndex + 1 > 9)
             {
                 GoogleAnalyticsV4.instance.LogEvent("Mission Status " + (SceneManager.GetActiveScene().buildIndex + 1), "start", "status", 1);
 
@@ -358,7 +358,7 @@ public class LevelCompletion : MonoBehaviour {
                 });
 
             }
-            else if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex + 1 <= 9)
+            else if (SceneManager.GetActiveScene().buildIndex + 1 <= 9)
             {
                 GoogleAnalyticsV4.instance.LogEvent("Mission Status 0" + (SceneManager.GetActiveScene().buildIndex + 1), "start", "status", 1);
 

@@ -323,7 +323,7 @@ public class Mainmenu : MonoBehaviour
         settingsPanel.SetActive(false);
         playerCoinsText.gameObject.SetActive(true);
 
-        LevelOBJ.gameObject.SetActive(false);
+        LevelOBJ.SetActive(false);
     }
 
     public void LoadLevelSelection()
@@ -421,7 +421,7 @@ public class Mainmenu : MonoBehaviour
 
     public void UpdateCoinsText()
     {
-        playerCoinsText.GetComponent<Text>().text = "" + PlayerPrefs.GetInt("PlayerCoins");
+        playerCoinsText.text = "" + PlayerPrefs.GetInt("PlayerCoins");
     }
 
 
