@@ -114,8 +114,7 @@ namespace CoverShooter
 			{
 				// Each gun gets its own material copy, so changing the laser alpha does not affect
 				// other objects that share the material.
-				var laserMaterial = _laser.material == null ? null : Instantiate(_laser.material);
-				_laser.material = laserMaterial;
+				_laser.material = _laser.material == null ? null : Instantiate(_laser.material);
 			}
 
 			if(Name.Equals("Pistol"))
@@ -177,7 +176,7 @@ namespace CoverShooter
 			// z come from the aim, so recoil only raises or lowers the shot.
 			var pitch = Quaternion.FromToRotation(_intendedForward, transform.forward);
 			var aimVector = getTargetDirectionFrom(origin);
-			var result = pitch * getTargetDirectionFrom(origin);
+			var result = pitch * aimVector;
 			result.x = aimVector.x;
 			result.z = aimVector.z;
 			return result.normalized;
@@ -420,11 +419,7 @@ namespace CoverShooter
 		{
             var hit = Raycast();
             var hitPoint = hit.point;
-            if (hit.collider != null)
-            {
-                
-            }
-            else
+            if (hit.collider == null)
             {
                 // With no hit, the end point is Distance along the recoiled direction.
                 hitPoint = raycastOrigin + Distance * Direction;                
@@ -486,7 +481,7 @@ namespace CoverShooter
 			RaycastHit result = new RaycastHit();
 			// Starts at Distance times 10, which is above any hit the cast can return, then holds
 			// the nearest accepted distance.
-			var maxDistanceSqr = Distance * 10;
+			var nearestDistance = Distance * 10;
 			var customOffset = 0f;
 			if(_isUsingCustomRaycastOrigin)
 				customOffset = Vector3.Distance(Origin, raycastOrigin);
@@ -498,10 +493,10 @@ namespace CoverShooter
 				// With a custom origin, hits closer than the gap between the aim origin and that
 				// origin are skipped. If nothing passes, a default hit with a null collider is
 				// returned.
-				if (hit.collider.gameObject != Character && hit.distance < maxDistanceSqr && !hit.collider.isTrigger && hit.distance > customOffset)
+				if (hit.collider.gameObject != Character && hit.distance < nearestDistance && !hit.collider.isTrigger && hit.distance > customOffset)
 				{
 					result = hit;
-					maxDistanceSqr = hit.distance;
+					nearestDistance = hit.distance;
 				}
 			}
 			return result;
