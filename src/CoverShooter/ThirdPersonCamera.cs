@@ -127,7 +127,7 @@ namespace CoverShooter
         public float rotationY = 0.0f;
         private Quaternion originalRotation;
 
-        private Vector2 touch;
+        private Vector2 lastTouchPosition;
 
         /// <summary>
         /// -1 means no finger is tracked for dragging.
@@ -171,7 +171,7 @@ namespace CoverShooter
         public float x1 = 15f, y1 = 3f, x2 = 4f, y2 = 4f;
         
         RaycastHit hit;
-        RaycastHit hit1;
+        RaycastHit crosshairHit;
         public LayerMask CrosshairlayerMask;
         #endregion
 		#endregion
@@ -207,15 +207,15 @@ namespace CoverShooter
 			if (Target != null)
 			{    
 				// FOR RECOIL
-				Vector3 a = Target.GunOrigin + Target.GunTargetDirection * _lastTargetDistance;
+				Vector3 aimPoint = Target.GunOrigin + Target.GunTargetDirection * _lastTargetDistance;
 				// Both points sit at the same distance, so their screen gap shows how far the gun
 				// points away from the aim. Screen y grows upward and GUI y downward, hence the
 				// subtraction.
-				Vector3 b = Target.GunOrigin + Target.GunDirection * _lastTargetDistance;
-				Vector3 aScreen = GetComponent<Camera>().WorldToScreenPoint(a);
-				Vector3 bScreen = GetComponent<Camera>().WorldToScreenPoint(b);
-				position.x += (bScreen.x - aScreen.x) * Target.RecoilIntensity;
-				position.y -= (bScreen.y - aScreen.y) * Target.RecoilIntensity;
+				Vector3 gunPoint = Target.GunOrigin + Target.GunDirection * _lastTargetDistance;
+				Vector3 aimScreen = GetComponent<Camera>().WorldToScreenPoint(aimPoint);
+				Vector3 gunScreen = GetComponent<Camera>().WorldToScreenPoint(gunPoint);
+				position.x += (gunScreen.x - aimScreen.x) * Target.RecoilIntensity;
+				position.y -= (gunScreen.y - aimScreen.y) * Target.RecoilIntensity;
 			}
 			
 			Color color = GUI.color;
@@ -231,9 +231,9 @@ namespace CoverShooter
 
 				// Each Moved touch overwrites horizontal and vertical, so only the last delta in a
 				// frame is used.
-				foreach (Touch fingerOne in Input.touches)
+				foreach (Touch touch in Input.touches)
 				{
-					if (!IsPointerOverUIObject(fingerOne.position))
+					if (!IsPointerOverUIObject(touch.position))
 					{
 						if (Mainmenu.gameplayButtonType == -1 || SceneManager.GetActiveScene().buildIndex == SceneManager.sceneCountInBuildSettings-1)
 						{
@@ -241,28 +241,28 @@ namespace CoverShooter
 							// W/x2. With the defaults on a 1920x1080 screen: right of 128 px and
 							// above 360 px, or right of 480 px. A lift counts anywhere, so the
 							// tracked finger is always released.
-							if (fingerOne.position.x > Screen.width / x1 && fingerOne.position.y > Screen.height / y1 || fingerOne.position.x > Screen.width / x2 || fingerOne.phase == TouchPhase.Canceled || fingerOne.phase == TouchPhase.Ended)
+							if (touch.position.x > Screen.width / x1 && touch.position.y > Screen.height / y1 || touch.position.x > Screen.width / x2 || touch.phase == TouchPhase.Canceled || touch.phase == TouchPhase.Ended)
 							{
-								if (fingerOne.phase == TouchPhase.Began)
+								if (touch.phase == TouchPhase.Began)
 								{
-										fingerId = fingerOne.fingerId;
-										touch = fingerOne.position;
+										fingerId = touch.fingerId;
+										lastTouchPosition = touch.position;
 								}
-								else if (fingerId == fingerOne.fingerId && fingerOne.phase == TouchPhase.Moved)
+								else if (fingerId == touch.fingerId && touch.phase == TouchPhase.Moved)
 								{
 									isAimMoving = true;
-									Vector2 p = fingerOne.position;
-									Vector2 diff = p - touch;
-									touch = p;
+									Vector2 p = touch.position;
+									Vector2 diff = p - lastTouchPosition;
+									lastTouchPosition = p;
 									horizontal = diff.x;
 									vertical = diff.y;
 								}
 
-								if (fingerId == fingerOne.fingerId)
+								if (fingerId == touch.fingerId)
 								{
-									if (fingerOne.phase == TouchPhase.Canceled || fingerOne.phase == TouchPhase.Ended)
+									if (touch.phase == TouchPhase.Canceled || touch.phase == TouchPhase.Ended)
 									{
-										touch = Vector2.zero;
+										lastTouchPosition = Vector2.zero;
 										fingerId = -1;
 										isAimMoving = false;
 									}
@@ -275,28 +275,28 @@ namespace CoverShooter
 						{
 							// Both sides test x < W/1.48, so only the left side of the screen
 							// counts, about 1297 px of 1920, and a lift anywhere.
-							if (fingerOne.position.x < Screen.width / 1.48f && fingerOne.position.y > Screen.height / y1 || fingerOne.position.x < Screen.width / 1.48f || fingerOne.phase == TouchPhase.Canceled || fingerOne.phase == TouchPhase.Ended)
+							if (touch.position.x < Screen.width / 1.48f && touch.position.y > Screen.height / y1 || touch.position.x < Screen.width / 1.48f || touch.phase == TouchPhase.Canceled || touch.phase == TouchPhase.Ended)
 							{
-								if (fingerOne.phase == TouchPhase.Began)
+								if (touch.phase == TouchPhase.Began)
 								{
-									fingerId = fingerOne.fingerId;
-									touch = fingerOne.position;
+									fingerId = touch.fingerId;
+									lastTouchPosition = touch.position;
 								}
-								else if (fingerId == fingerOne.fingerId && fingerOne.phase == TouchPhase.Moved)
+								else if (fingerId == touch.fingerId && touch.phase == TouchPhase.Moved)
 								{
 									isAimMoving = true;
-									Vector2 p = fingerOne.position;
-									Vector2 diff = p - touch;
-									touch = p;
+									Vector2 p = touch.position;
+									Vector2 diff = p - lastTouchPosition;
+									lastTouchPosition = p;
 									horizontal = diff.x;
 									vertical = diff.y;
 								}
 
-								if (fingerId == fingerOne.fingerId)
+								if (fingerId == touch.fingerId)
 								{
-									if (fingerOne.phase == TouchPhase.Canceled || fingerOne.phase == TouchPhase.Ended)
+									if (touch.phase == TouchPhase.Canceled || touch.phase == TouchPhase.Ended)
 									{
-										touch = Vector2.zero;
+										lastTouchPosition = Vector2.zero;
 										fingerId = -1;
 										isAimMoving = false;
 									}
@@ -304,13 +304,13 @@ namespace CoverShooter
 							}
 						}
 					}
-					else if (fingerId == -1 || fingerId == fingerOne.fingerId)
+					else if (fingerId == -1 || fingerId == touch.fingerId)
 					{
 						// A touch on a button, unless another finger is tracked, moves the drag
 						// start to that touch and stops aiming, so the next Moved delta starts
 						// from here rather than from an old position. Lifted there, it is released.
-						touch = fingerOne.position;
-						fingerId = fingerOne.phase == TouchPhase.Canceled || fingerOne.phase == TouchPhase.Ended ? -1 : fingerOne.fingerId;
+						lastTouchPosition = touch.position;
+						fingerId = touch.phase == TouchPhase.Canceled || touch.phase == TouchPhase.Ended ? -1 : touch.fingerId;
 						isAimMoving = false;
 					}
 				}
@@ -381,15 +381,15 @@ namespace CoverShooter
 
 				Quaternion orientation = Quaternion.Euler(Vertical, Horizontal, 0f);
 				Vector3 pivot = (_motorRotation * _pivot) + _motorPosition;
-				Vector3 camera = pivot + orientation * _offset;
+				Vector3 cameraPosition = pivot + orientation * _offset;
 				Vector3 aimCameraTarget = _motorPosition + _pivot + orientation * Vector3.forward * 10f;
 				
 				// Rotates the camera-to-target vector by the state's orientation, tilting the view
 				// without moving the camera.
-				Vector3 targetDiff = Quaternion.Euler(_orientation) * (aimCameraTarget - camera);
-				aimCameraTarget = camera + targetDiff;
+				Vector3 targetDiff = Quaternion.Euler(_orientation) * (aimCameraTarget - cameraPosition);
+				aimCameraTarget = cameraPosition + targetDiff;
 
-				transform.position = camera;
+				transform.position = cameraPosition;
 				transform.LookAt(aimCameraTarget);
 
 				Vector3 camTarget = transform.position + transform.forward * 10;
@@ -398,14 +398,14 @@ namespace CoverShooter
 				}
 				transform.TransformDirection(target.position);
 
-				float targetDistance = Vector3.Distance(camera, Target.Top);
-				float targetCameraDistance = Vector3.Distance(camera, camTarget);
+				float targetDistance = Vector3.Distance(cameraPosition, Target.Top);
+				float targetCameraDistance = Vector3.Distance(cameraPosition, camTarget);
 				Vector3 targetCamera = camTarget;
 				Ray ray = Camera.main.ViewportPointToRay(new Vector3(0.5f, 0.5f, 0));
 				// The texture changes only on a hit within 350 units; with no hit the last colour
 				// stays.
-				if (Physics.Raycast(ray, out hit1, 350, CrosshairlayerMask)) {
-					if (hit1.transform.tag.Equals("Enemy")) {
+				if (Physics.Raycast(ray, out crosshairHit, 350, CrosshairlayerMask)) {
+					if (crosshairHit.transform.tag.Equals("Enemy")) {
 						Crosshair = redCrosshair;
 					} else {
 						Crosshair = orangeCrosshair;
@@ -422,7 +422,7 @@ namespace CoverShooter
 
 					if (hit.collider.gameObject != Target.gameObject && !hit.collider.isTrigger)
 					{
-						float dist = Vector3.Distance(camera, hit.point);
+						float dist = Vector3.Distance(cameraPosition, hit.point);
 						
 						if (dist > targetDistance && dist < targetCameraDistance)
 						{
@@ -507,11 +507,11 @@ namespace CoverShooter
 					state = States.Default;
 				}
 
-				Camera camera2 = GetComponent<Camera>();
+				Camera camera = GetComponent<Camera>();
 				
 				// A factor of 6*dt is about 0.1 per frame at 60 fps, so state changes blend over
 				// several frames.
-				camera2.fieldOfView = Mathf.Lerp(camera2.fieldOfView, state.FOV, Time.smoothDeltaTime * 6f);
+				camera.fieldOfView = Mathf.Lerp(camera.fieldOfView, state.FOV, Time.smoothDeltaTime * 6f);
 				
 				_crosshairAlpha = Mathf.Lerp(_crosshairAlpha, crosshairAlpha, Time.smoothDeltaTime * 6f);
 				_pivot = Vector3.Slerp(_pivot, state.Pivot, Time.smoothDeltaTime * 6f);
@@ -538,7 +538,7 @@ namespace CoverShooter
 			if (raycastResults.Count > 0) {
 				foreach (RaycastResult rayResult in raycastResults) {
 					if (rayResult.gameObject.GetComponent<Button>()) {
-						return raycastResults.Count > 0;
+						return true;
 					}
 				}
 			}
