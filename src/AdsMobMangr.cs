@@ -34,7 +34,7 @@ public class AdsMobMangr : MonoBehaviour
     [Header("Applovin Settings")]
     string renrivo_applovinkey = "YOUR_APPLOVIN_SDK_KEY_1";
     string norsaza_applovinkey = "YOUR_APPLOVIN_SDK_KEY_2";
-    string applovin;
+    string applovinKey;
     bool triggerApplovin = false;
 
     void Start()
@@ -73,12 +73,12 @@ public class AdsMobMangr : MonoBehaviour
         {
 
             AppLovin.SetSdkKey(renrivo_applovinkey);
-            applovin = renrivo_applovinkey;
+            applovinKey = renrivo_applovinkey;
         }
         else
         {
             AppLovin.SetSdkKey(norsaza_applovinkey);
-            applovin = norsaza_applovinkey;
+            applovinKey = norsaza_applovinkey;
         }
         AppLovin.InitializeSdk();
         AppLovin.PreloadInterstitial(null);

@@ -15,7 +15,7 @@ public class Gameover : MonoBehaviour {
     /// Set by SetReward from outside the frame loop and handled in Update. That way the respawn
     /// work runs on the main thread during a normal frame.
     /// </summary>
-    private static bool isExecuted;
+    private static bool isRewardPending;
 
     AudioManager AudioManagerComponent;
 
@@ -135,9 +135,9 @@ public class Gameover : MonoBehaviour {
     private void Update()
     {
         // The flag is cleared first, so the respawn runs once for each SetReward call.
-        if (isExecuted)
+        if (isRewardPending)
         {
-            isExecuted = false;
+            isRewardPending = false;
             Time.timeScale = 1;
             ControlCanvas.SetActive(true);
             gameoverPanel.SetActive(false);
@@ -166,7 +166,7 @@ public class Gameover : MonoBehaviour {
     /// </summary>
     public static void SetReward()
     {
-        isExecuted = true;
+        isRewardPending = true;
     }
 
 

@@ -41,7 +41,7 @@ public class LevelCompletion : MonoBehaviour {
     public static int switchapplovin;
 
     /// <summary>
-    /// Shared with Gameover and never reset in the code shown, so it counts both completions and
+    /// Shared with Gameover and never reset, so it counts both completions and
     /// deaths for the whole session.
     /// </summary>
     public static int turns;
@@ -76,19 +76,19 @@ public class LevelCompletion : MonoBehaviour {
             EventTrigger rateItButtonEventTrigger = rateUsButton.GetComponent<EventTrigger>();
             EventTrigger rateLaterButtonEventTrigger = rateLaterButton.GetComponent<EventTrigger>();
 
-            EventTrigger.Entry pointerClick = new EventTrigger.Entry();
-            pointerClick.eventID = EventTriggerType.PointerClick;
+            EventTrigger.Entry rateItClick = new EventTrigger.Entry();
+            rateItClick.eventID = EventTriggerType.PointerClick;
 
             // The listeners are added in code through EventTrigger. If they were also wired in the
             // Inspector, each click would run twice.
-            pointerClick.callback.AddListener((data) => { RateIt((PointerEventData)data); });
+            rateItClick.callback.AddListener((data) => { RateIt((PointerEventData)data); });
 
-            EventTrigger.Entry pointerClick1 = new EventTrigger.Entry();
-            pointerClick1.eventID = EventTriggerType.PointerClick;
-            pointerClick1.callback.AddListener((data) => { RateLater((PointerEventData)data); });
+            EventTrigger.Entry rateLaterClick = new EventTrigger.Entry();
+            rateLaterClick.eventID = EventTriggerType.PointerClick;
+            rateLaterClick.callback.AddListener((data) => { RateLater((PointerEventData)data); });
 
-            rateItButtonEventTrigger.triggers.Add(pointerClick);
-            rateLaterButtonEventTrigger.triggers.Add(pointerClick1);
+            rateItButtonEventTrigger.triggers.Add(rateItClick);
+            rateLaterButtonEventTrigger.triggers.Add(rateLaterClick);
         }
         
     }
