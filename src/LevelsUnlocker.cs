@@ -23,7 +23,7 @@ public class LevelsUnlocker : MonoBehaviour
                 // LevelState 0 none are unlocked.
                 for (int j = LevelState; j >= 1; j--)
                 {
-                    // Child 0 is assumed to be the unlocked visual and child 1 the lock overlay.
+                    // Child 0 is the unlocked visual and child 1 the lock overlay.
                     LevelList[j].interactable = true;
                     LevelList[j].transform.GetChild(0).gameObject.SetActive(true);
                     LevelList[j].transform.GetChild(1).gameObject.SetActive(false);
